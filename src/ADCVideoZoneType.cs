@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum ADCVideoZoneType {
+    None,
+    Interstitial,
+    V4VC
+}
