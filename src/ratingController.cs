@@ -18,6 +18,7 @@ public class ratingController : MonoBehaviour {
 
 	public void setRatingToLater(){
 
+		PlayerPrefs.SetString("rating_general","later");
 		PlayerPrefs.SetInt("rating_last",PlayerPrefs.GetInt("appStarts"));
 		
 	}
