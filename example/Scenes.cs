@@ -150,10 +150,11 @@ public static partial class Scenes
                     (level[1], level[2], level[3], level[4], level[5], level[6]);
                 select.wordsToFind = int.Parse(level[7]);
                 select.starOnIMG = starOn;
-                select.coverGO = Obj("cover", select.gameObject);
-                select.star1GO = Add<Image>("star1", select.gameObject).gameObject;
-                select.star2GO = Add<Image>("star2", select.gameObject).gameObject;
-                select.star3GO = Add<Image>("star3", select.gameObject).gameObject;
+                // The first level of each world is placed open; the others wait for their previous level.
+                select.coverGO = Obj("cover", select.gameObject, i % 15 != 0);
+                select.star1GO = Add<Image>("star1", select.gameObject, false).gameObject;
+                select.star2GO = Add<Image>("star2", select.gameObject, false).gameObject;
+                select.star3GO = Add<Image>("star3", select.gameObject, false).gameObject;
                 Wire(select.gameObject, () => app.setReturnPath(returnPath), select.loadGame);
             }
         }

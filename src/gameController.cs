@@ -284,9 +284,10 @@ public class gameController : MonoBehaviour {
 		if (type == "letter") {
 			for (int i = 1; i < GameData.GAME_wordCount; i++) {
 				for (int j = 1; j < GameData.GAME_wordCount; j++) {
-					// Bubble sort over the keys, moving wordsArr and foundWords together so their
-					// indices stay paired.
+					// Bubble sort over the keys, moving the keys, wordsArr and foundWords together so
+					// their indices stay paired.
 					if (compareStrings(sortArr[j-1],sortArr[j])) {
+						(sortArr[j-1], sortArr[j]) = (sortArr[j], sortArr[j-1]);
 						string tmp1 = GameData.wordsArr[j-1];
 						string tmp2 = GameData.foundWords[j-1];
 						GameData.wordsArr[j-1] = GameData.wordsArr[j];
@@ -298,9 +299,10 @@ public class gameController : MonoBehaviour {
 			}
 		} else if (type == "length") {
 			for (int i = 1; i < GameData.GAME_wordCount; i++) {
-				// Insertion sort by key length; j stops above 1, so index 0 is never compared.
-				for (int j = i; j > 1 ; j--) {
+				// Insertion sort by key length, moving the keys with the words.
+				for (int j = i; j > 0 ; j--) {
 					if (sortArr[j-1].Length > sortArr[j].Length) {
+						(sortArr[j-1], sortArr[j]) = (sortArr[j], sortArr[j-1]);
 						string tmp1 = GameData.wordsArr[j-1];
 						string tmp2 = GameData.foundWords[j-1];
 						GameData.wordsArr[j-1] = GameData.wordsArr[j];
@@ -444,8 +446,6 @@ public class gameController : MonoBehaviour {
 			saveLvlData();
 			lastSaveTime = Time.time;
 			GameData.GAME_save_needed = false;
-		} else {
-			lastSaveTime = Time.time;
 		}
 		if (wordsLoaded && !displayFilled) {
 			if (!isFillingLetters) {

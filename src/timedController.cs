@@ -575,7 +575,7 @@ public class timedController : MonoBehaviour {
 
 				}
 
-				if(GameData.GAME_game_finished && adPlayed && !finishPanelGO.activeSelf) {
+				if(GameData.GAME_game_finished && (adPlayed || PlayerData.data.PLAYER_adFree) && !finishPanelGO.activeSelf) {
 
 					finishPanelGO.SetActive(true);
 					letterAreaGO.SetActive(false);

@@ -54,6 +54,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (value && !active) GetComponent<Animation>()?.Play();
             active = value;
             if (value) Engine.AwakeTree(this);
         }

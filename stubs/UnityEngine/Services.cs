@@ -272,10 +272,13 @@ namespace UnityEngine
         public static float volume { get; set; } = 1f;
     }
 
+    /// <summary>Plays a clip of `length` seconds, which moves nothing; it starts when its object is shown.</summary>
     public class Animation : Behaviour
     {
-        public bool isPlaying => false;
-        public void Play() { }
+        public float length = 1f;
+        float playedAt = float.NegativeInfinity;
+        public bool isPlaying => Time.time < playedAt + length;
+        public void Play() => playedAt = Time.time;
     }
 
     public class Sprite : Object { }
