@@ -200,7 +200,7 @@ public static partial class Scenes
         adFreeController adFree = Add<adFreeController>("adFreeController", canvas);
         adFree.mainMenueGO = app.menueMainGO;
         adFree.dbInterface = nick;
-        adFree.panelGO = Obj("adFreePanel", canvas, false);
+        adFree.panelGO = Obj("adFreePanel", adFree.gameObject, false);
         Label("offer", adFree.panelGO, "Play without ads");
         Btn("adfree", adFree.panelGO, adFree.startChecking);
 
