@@ -141,6 +141,7 @@ public static partial class Scenes
         t.pause = Obj("pausePanel", b.canvas, false);
         Btn("pause", b.canvas, () => pauseGame(), Show(t.pause, true));
         Btn("continue", t.pause, () => continueGame(), Show(t.pause, false));
+        Btn("exit", t.pause, () => continueGame(), () => exit());
         Btn("shuffle", b.canvas, () => shuffle());
         t.screenshotTarget = (RectTransform)b.word.transform;
 
