@@ -24,7 +24,7 @@ public static class WordServer
     };
     static readonly ConcurrentDictionary<string, string[]> lists = new ConcurrentDictionary<string, string[]>();
     static readonly ConcurrentDictionary<string, string[]> players = new ConcurrentDictionary<string, string[]>();
-    static readonly ConcurrentDictionary<string, string> scores = new ConcurrentDictionary<string, string>();
+    static readonly ConcurrentDictionary<string, string> scoreTable = new ConcurrentDictionary<string, string>();
     static readonly ConcurrentQueue<string> failedWords = new ConcurrentQueue<string>();
     static readonly Random random = new Random();
     static int lastPlayerId;
@@ -90,43 +90,46 @@ public static class WordServer
     {
         string action = Get(query, "action");
         string lang = Get(query, "lang");
-        string answer;
+        string answer, shown;
         switch (file)
         {
             case "dataManager.php":
+                string word = Get(query, "word");
                 if (action == "stages")
-                    answer = WordList(RandomMainWord(lang, Number(query, "length"), Number(query, "countmin"), Number(query, "countmax")), lang, 0);
-                else if (action == "missing")
-                    answer = WordList(Get(query, "word"), lang, 0);
-                else
-                {
-                    string word = Get(query, "word");
-                    answer = WordList(word != string.Empty ? word.ToLowerInvariant() : RandomMainWord(lang, Number(query, "length"), 0, int.MaxValue), lang, Number(query, "count"));
-                }
-                Console.WriteLine("dataManager.php " + (action == string.Empty ? "level" : action) + " " + lang + ": " + WebUtility.UrlDecode(answer).Split("|||")[0] + ", " + (WebUtility.UrlDecode(answer).Split("|||").Length - 2) + " words");
-                return answer;
+                    word = RandomMainWord(lang, Number(query, "length"), Number(query, "countmin"), Number(query, "countmax"));
+                else if (action != "missing" && word == string.Empty)
+                    word = RandomMainWord(lang, Number(query, "length"), 0, int.MaxValue);
+                answer = WordList(word?.ToLowerInvariant(), lang, action == string.Empty ? Number(query, "count") : 0);
+                string[] parts = WebUtility.UrlDecode(answer).Split("|||");
+                shown = (action == string.Empty ? "level" : action) + " " + lang + ": " + parts[0] + ", " + (parts.Length - 2) + " words";
+                break;
             case "nickController.php" when action == "get_data":
                 answer = players.TryGetValue(Get(query, "device"), out string[] p) ? "ok|" + string.Join("|", p) : "error";
+                shown = action + ": " + answer;
                 break;
             case "nickController.php" when action == "store_nick":
                 string device = Get(query, "device");
                 string id = players.TryGetValue(device, out string[] known) ? known[0] : Interlocked.Increment(ref lastPlayerId).ToString();
                 players[device] = new[] { id, Get(query, "nick"), Get(query, "gender").Length > 0 ? Get(query, "gender").Substring(0, 1) : string.Empty, Get(query, "adfree") == "1" ? "1" : "0", Get(query, "words") == "1" ? "1" : "0" };
                 answer = id;
+                shown = action + ": " + answer;
                 break;
             case "scoreController.php" when action == "update_stages" || action == "update_timed":
-                scores[action + " " + Get(query, "device")] = string.Join("&", query.Where(kv => kv.Key.Contains("_")).Select(kv => kv.Key + "=" + kv.Value));
+                string scores = string.Join("&", query.Where(kv => kv.Key.Contains("_")).Select(kv => kv.Key + "=" + kv.Value));
+                scoreTable[action + " " + Get(query, "device")] = scores;
                 answer = "ok";
+                shown = action + ": ok " + scores;
                 break;
             case "failWords.php":
                 foreach (string w in Get(query, "word").Split('|', StringSplitOptions.RemoveEmptyEntries)) failedWords.Enqueue(lang + ":" + w);
                 answer = "ok";
+                shown = action + ": ok " + Get(query, "word");
                 break;
             default:
                 Console.WriteLine("unknown request: " + file + " " + action);
                 return null;
         }
-        Console.WriteLine(file + " " + action + ": " + answer + (file == "scoreController.php" ? " " + scores[action + " " + Get(query, "device")] : file == "failWords.php" ? " " + Get(query, "word") : string.Empty));
+        Console.WriteLine(file + " " + shown);
         return answer;
     }
 
