@@ -17,11 +17,9 @@ public class GameTests
 
     static List<GameObject> Tiles() => Program.ActiveObjects().Where(go => go.GetComponent<letterController>() != null).ToList();
 
-    static string Typed => Session.Active("typed").GetComponent<Text>().text;
+    static string Typed => Session.Text("typed");
 
     static string[] Words(int length) => GameData.wordsArr.Where(w => w.Length == length).ToArray();
-
-    static void Enter(Session device, string word) => device.Do("type " + word, "click enter", "wait 0.1");
 
     static Text Row(string word) => GameData.wordListWordsGO[System.Array.IndexOf(GameData.foundWords, word.ToUpper())].transform.Find("text").GetComponent<Text>();
 
@@ -54,21 +52,21 @@ public class GameTests
     {
         var device = PlayLevel1();
         string word = Words(5).First();
-        Enter(device, word);
-        Assert.Equal(("50", "1/1490"), (Session.Active("score").GetComponent<Text>().text, Session.Active("wordCount").GetComponent<Text>().text));
+        device.Enter(word);
+        Assert.Equal(("50", "1/1490"), (Session.Text("score"), Session.Text("wordCount")));
         Assert.True(Row(word).gameObject.activeInHierarchy);
         Assert.Equal(Session.Find<wordListController>().col_TextBold, Row(word).color);
 
-        Enter(device, word);
+        device.Enter(word);
         Assert.True(Session.Active("existsSound").GetComponent<AudioSource>().isPlaying);
-        Assert.Equal("50", Session.Active("score").GetComponent<Text>().text);
+        Assert.Equal("50", Session.Text("score"));
 
         string[] unknown = { "kcn", "wdg", "mtk", "gks", "nkw", "dtm", "cgw", "wkm", "gtd", "scg" };
         Assert.DoesNotContain(GameData.wordsArr, w => unknown.Contains(w));
-        foreach (string u in unknown.Take(9)) Enter(device, u);
+        foreach (string u in unknown.Take(9)) device.Enter(u);
         Assert.Equal(1 + 9, GameData.GAME_wordInputFails);
         Assert.DoesNotContain("failWords.php", device.Output.ToString());
-        Enter(device, unknown[9]);
+        device.Enter(unknown[9]);
         Assert.Contains("failWords.php : ok " + string.Concat(unknown.Select(u => u + "|")), device.Output.ToString());
     }
 
@@ -77,9 +75,9 @@ public class GameTests
     {
         var device = PlayLevel1();
         string[] words = Words(4).Take(9).ToArray();
-        for (int i = 0; i < 4; i++) Enter(device, words[i]);
+        for (int i = 0; i < 4; i++) device.Enter(words[i]);
         Assert.Equal(("yes", ""), (PlayerPrefs.GetString("star1_lvl1_done"), PlayerPrefs.GetString("star2_lvl1_done")));
-        foreach (string word in words.Skip(4)) Enter(device, word);
+        foreach (string word in words.Skip(4)) device.Enter(word);
         Assert.Equal("yes", PlayerPrefs.GetString("star3_lvl1_done"));
         Assert.Equal((3, 3), (PlayerPrefs.GetInt("WorldStars_Beginner"), PlayerData.data.PLAYER_stars));
         Assert.NotNull(Session.Active("allStars"));
@@ -92,14 +90,14 @@ public class GameTests
     {
         var device = PlayLevel1();
         string word = Words(6).First();
-        Enter(device, word);
+        device.Enter(word);
         device.Do("wait 11");
 
         // The program ends without save and exit; the next start finds the word again.
         device.Start();
         PlayLevel1(device);
         Assert.Equal(word.ToUpper(), Row(word).text);
-        Assert.Equal("60", Session.Active("score").GetComponent<Text>().text);
+        Assert.Equal("60", Session.Text("score"));
 
         device.Do("click saveExit", "wait 1");
         Assert.Equal("menue", Application.loadedLevelName);
@@ -110,7 +108,7 @@ public class GameTests
     public void Shuffle_blanks_and_order_change_board_and_list()
     {
         var device = PlayLevel1();
-        Enter(device, Words(7).First());
+        device.Enter(Words(7).First());
         var before = Tiles().ToDictionary(t => t, t => t.transform.position.x * 1000 + t.transform.position.y);
         device.Do("click shuffle", "wait 1");
         Assert.Contains(Tiles(), t => t.transform.position.x * 1000 + t.transform.position.y != before[t]);

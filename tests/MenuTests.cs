@@ -5,8 +5,6 @@ using Xunit;
 
 public class MenuTests
 {
-    static string Text(string name) => Session.Active(name).GetComponent<Text>().text;
-
     [Fact]
     public void First_start_registers_the_player_through_the_dialogs()
     {
@@ -15,7 +13,7 @@ public class MenuTests
         Engine.Run(0.5f);
         Assert.Contains("nickController.php get_data: error", device.Output.ToString());
         device.Do("click DE", "type an");
-        Assert.Equal("An", Text("nick"));
+        Assert.Equal("An", Session.Text("nick"));
         device.Do("click ok");
         Assert.NotNull(Session.Active("warnNickTooShort"));
         device.Do("type x");
@@ -37,7 +35,7 @@ public class MenuTests
         Engine.Run(0.2f);
         Assert.NotNull(Session.Active("main"));
         Assert.Null(Session.Active("languageSelection"));
-        Assert.Equal("7", Text("stars"));
+        Assert.Equal("7", Session.Text("stars"));
 
         // Without its record the device is known to the server, which gives nick and gender back.
         File.Delete(Path.Combine(device.Folder, "PlayerData.dat"));
@@ -83,7 +81,7 @@ public class MenuTests
         device.Do("click level4", "wait 1");
         Assert.Contains("no button level4", device.Output.ToString());
         device.Do("click back");
-        Assert.Equal("40", Text("stars"));
+        Assert.Equal("40", Session.Text("stars"));
         Assert.False(Session.Active("student").transform.Find("cover").gameObject.activeSelf);
         Assert.Equal("40/45", Session.Active("student").transform.Find("stars").GetComponent<Text>().text);
         Assert.True(Session.Active("teacher").transform.Find("cover").gameObject.activeSelf);
@@ -157,9 +155,9 @@ public class MenuTests
     public void The_menu_title_follows_the_players_language()
     {
         new Session().Register(lang: "DE");
-        Assert.Equal("Wähle eine Welt", Text("title"));
+        Assert.Equal("Wähle eine Welt", Session.Text("title"));
         PlayerData.data.PLAYER_language = "FR";
         Engine.Run(0.1f);
-        Assert.Equal("Choisis un monde", Text("title"));
+        Assert.Equal("Choisis un monde", Session.Text("title"));
     }
 }

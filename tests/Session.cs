@@ -57,6 +57,11 @@ public sealed class Session
         }
     }
 
+    /// <summary>Types a word on the tiles and enters it.</summary>
+    public void Enter(string word) => Do("type " + word, "click enter", "wait 0.1");
+
+    public static string Text(string name) => Active(name).GetComponent<UnityEngine.UI.Text>().text;
+
     public static GameObject Active(string name) => Program.ActiveObjects().FirstOrDefault(go => go.name == name);
 
     public static T Find<T>() where T : Component => Program.ActiveObjects().Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);

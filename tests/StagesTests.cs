@@ -17,10 +17,6 @@ public class StagesTests
 
     static string MainWord => GameData.wordsArr.First(w => w.Length == 16);
 
-    static void Enter(Session device, string word) => device.Do("type " + word, "click enter", "wait 0.1");
-
-    static string Text(string name) => Session.Active(name).GetComponent<Text>().text;
-
     [Fact]
     public void A_run_starts_at_stage_1_with_a_clock_that_counts_down_unless_paused()
     {
@@ -29,12 +25,12 @@ public class StagesTests
         Assert.InRange(GameData.GAME_wordCount, 100, 400);
         Assert.Equal("Stage 1", Session.Active("stageNumber").transform.Find("text").GetComponent<Text>().text);
         Assert.Equal(16, Session.Active("letters").transform.childCount);
-        string time = Text("time");
+        string time = Session.Text("time");
         Assert.InRange(int.Parse(time), 115, 119);
         device.Do("click pause", "wait 3");
-        Assert.Equal(time, Text("time"));
+        Assert.Equal(time, Session.Text("time"));
         device.Do("click continue", "wait 3");
-        Assert.InRange(int.Parse(Text("time")), int.Parse(time) - 4, int.Parse(time) - 2);
+        Assert.InRange(int.Parse(Session.Text("time")), int.Parse(time) - 4, int.Parse(time) - 2);
 
         PlayerData.data.STAGES_timer = 22;
         device.Do("wait 2.1");
@@ -52,7 +48,7 @@ public class StagesTests
         string main = MainWord;
         device.Do("wait 10");
         float timer = PlayerData.data.STAGES_timer;
-        Enter(device, main);
+        device.Enter(main);
         device.Do("wait 0.1");
         Assert.Equal((2, timer + 40), (PlayerData.data.STAGES_level, PlayerData.data.STAGES_timer));
         device.Do("wait 2.2");
@@ -63,11 +59,11 @@ public class StagesTests
         string letters = GameData.mainWord.ToLower();
         char once = letters.First(c => letters.Count(x => x == c) == 1);
         string[] pair = GameData.wordsArr.Where(w => w.Length == 3 && w.Contains(once)).Take(2).ToArray();
-        Enter(device, pair[0]);
+        device.Enter(pair[0]);
         GameObject[] tiles = GameData.lettersGOList.ToArray();
         Assert.All(tiles, t => Assert.True(t.activeSelf));
         Assert.Equal(3, tiles.Count(t => t.transform.Find("base").GetComponent<Image>().sprite?.name == "broken"));
-        Enter(device, pair[1]);
+        device.Enter(pair[1]);
         Assert.False(tiles.Single(t => t.GetComponent<letterController>().letterValue == once.ToString().ToUpper()).activeSelf);
         Assert.Equal(2, PlayerData.data.foundWords.Count - 1);
     }
@@ -80,7 +76,7 @@ public class StagesTests
         PlayerData.data.STAGES_TODAY_score = 9999;
         string word = GameData.wordsArr[0];
         int score = word.Length * 10;
-        Enter(device, word);
+        device.Enter(word);
         PlayerData.data.STAGES_timer = 2;
         device.Do("wait 4");
         Assert.NotNull(Session.Active("finish"));
@@ -102,7 +98,7 @@ public class StagesTests
     public void Restart_exit_feedback_and_the_ad_at_game_over()
     {
         var device = StartStages();
-        Enter(device, MainWord);
+        device.Enter(MainWord);
         device.Do("wait 3.5");
         PlayerData.data.STAGES_timer = 1;
         device.Do("wait 3");

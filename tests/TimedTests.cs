@@ -14,8 +14,6 @@ public class TimedTests
         return device;
     }
 
-    static string Text(string name) => Session.Active(name).GetComponent<Text>().text;
-
     static GameObject Row(string word) => GameData.wordListWordsGO[System.Array.IndexOf(GameData.foundWords, word.ToUpper())];
 
     [Fact]
@@ -24,12 +22,12 @@ public class TimedTests
         var device = StartTimed();
         Assert.Contains("dataManager.php level en:", device.Output.ToString());
         Assert.Equal(16, Session.Active("letters").transform.childCount);
-        string time = Text("time");
+        string time = Session.Text("time");
         Assert.InRange(int.Parse(time), 117, 119);
         device.Do("click pause", "wait 3");
-        Assert.Equal(time, Text("time"));
+        Assert.Equal(time, Session.Text("time"));
         device.Do("click continue", "wait 3");
-        Assert.InRange(int.Parse(Text("time")), int.Parse(time) - 4, int.Parse(time) - 2);
+        Assert.InRange(int.Parse(Session.Text("time")), int.Parse(time) - 4, int.Parse(time) - 2);
         GameData.TIMED_timer = 22;
         device.Do("wait 2.1");
         Assert.NotNull(Session.Active("clock"));
@@ -54,9 +52,9 @@ public class TimedTests
         string unknown = letters.Substring(0, 3);
         for (int i = 1; GameData.wordsArr.Contains(unknown); i++) unknown = letters.Substring(i, 3);
         device.Do("type " + unknown, "wait 1");
-        Assert.Equal(unknown.ToUpper(), Session.Active("typed").GetComponent<Text>().text);
+        Assert.Equal(unknown.ToUpper(), Session.Text("typed"));
         device.Do("wait 0.6");
-        Assert.Equal((string.Empty, 1), (Session.Active("typed").GetComponent<Text>().text, GameData.GAME_wordInputFails));
+        Assert.Equal((string.Empty, 1), (Session.Text("typed"), GameData.GAME_wordInputFails));
     }
 
     [Fact]
