@@ -64,7 +64,6 @@ public static partial class Scenes
         Add<Text>("text", b.letterPrefab);
         Add<Image>("base", b.letterPrefab);
 
-        Btn("delete", b.canvas, b.word.delLetter);
         displayScore score = Add<displayScore>("score", b.canvas);
         score.scoreTXT = score.gameObject.AddComponent<Text>();
         return b;
@@ -110,6 +109,7 @@ public static partial class Scenes
         b.word.fillerScript = meter;
 
         Btn("enter", b.canvas, b.word.sendWord);
+        Btn("delete", b.canvas, b.word.delLetter);
         Btn("clear", b.canvas, b.word.delWord);
         Btn("shuffle", b.canvas, game.shuffleLetters);
         game.blanksOnGO = Btn("blanksOn", b.canvas, () => game.enableDisableBlanks("enable")).gameObject;
@@ -118,7 +118,7 @@ public static partial class Scenes
         game.blanksOffGO.GetComponent<Button>().onClick.AddListener(() => { game.blanksOffGO.SetActive(false); game.blanksOnGO.SetActive(true); });
         Btn("orderLetter", b.canvas, () => game.orderWords("letter"));
         Btn("orderLength", b.canvas, () => game.orderWords("length"));
-        Btn("saveExit", b.canvas, game.saveAndExit);
+        Btn("saveExit", b.canvas, game.saveAndExit, b.word.sendFailWordsNow);
         Tutorial(b, "tutorial_game", Obj("tutorial", b.canvas, false));
     }
 
@@ -141,7 +141,7 @@ public static partial class Scenes
         t.pause = Obj("pausePanel", b.canvas, false);
         Btn("pause", b.canvas, () => pauseGame(), Show(t.pause, true));
         Btn("continue", t.pause, () => continueGame(), Show(t.pause, false));
-        Btn("exit", t.pause, () => continueGame(), () => exit());
+        Btn("exit", t.pause, () => continueGame(), () => exit(), b.word.sendFailWordsNow);
         Btn("shuffle", b.canvas, () => shuffle());
         t.screenshotTarget = (RectTransform)b.word.transform;
 
@@ -165,7 +165,7 @@ public static partial class Scenes
         count.foundWordsTXT = Label("found", count.gameObject, "0");
         count.allWordsTXT = Label("all", count.gameObject, "/ 0");
         Btn("restart", t.finish, () => restart());
-        Btn("exit", t.finish, () => exit());
+        Btn("exit", t.finish, () => exit(), b.word.sendFailWordsNow);
         Btn("feedback", t.finish, () => email());
         return t;
     }
@@ -191,6 +191,7 @@ public static partial class Scenes
         lvlNrDisplay stage = Add<lvlNrDisplay>("stage", b.canvas);
         stage.lvlNr = stage.gameObject.AddComponent<Text>();
         Btn("enter", b.canvas, b.word.sendWord);
+        Btn("delete", b.canvas, b.word.delLetter);
         Add<missedWordsController>("missedWords", t.finish);
         Tutorial(b, "tutorial_stages", t.tutorial);
     }

@@ -44,8 +44,11 @@ public static class Program
         if (!t.gameObject.activeSelf) return;
         Text text = t.GetComponent<Text>();
         Button button = t.GetComponent<Button>();
+        Sprite sprite = t.GetComponent<Image>()?.sprite ?? t.GetComponent<SpriteRenderer>()?.sprite;
         Console.WriteLine(new string(' ', depth * 2) + t.gameObject.name + (text != null ? " \"" + text.text + "\"" : string.Empty)
-            + (button != null ? button.interactable ? " [button]" : " [button, off]" : string.Empty));
+            + (button != null ? button.interactable ? " [button]" : " [button, off]" : string.Empty)
+            + (t.GetComponent<letterController>() != null ? " at " + t.position : string.Empty)
+            + (sprite != null ? " sprite " + sprite.name : string.Empty));
         for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1);
     }
 
