@@ -356,11 +356,9 @@ public class stagesController : MonoBehaviour {
 			GameData.wordListWordsGO[GameData.GAME_wordCount + i].transform.localScale = new Vector3(1, 1, 1);
 			GameData.wordListWordsGO[GameData.GAME_wordCount + i].GetComponentInChildren<Transform>().Find("text").GetComponent<Text>().text = PlayerData.data.foundWords[i];
 			GameData.wordListWordsGO[GameData.GAME_wordCount + i].SetActive(true);
-			tmpIndex = i+1;
 		}
 
 		// show main words behind (main word i keeps row i, which wordListController.updateWord reveals; global rows follow them in the array)
-		tmpIndex = 0;
 		for(int i=0; i<GameData.GAME_wordCount; i++) {
 			if(GameData.foundWords[i] == null) {
 				GameData.foundWords[i] = string.Empty;
