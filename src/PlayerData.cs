@@ -224,6 +224,7 @@ public class PlayerData : MonoBehaviour {
             
             SaveData();
             valuesChanged = false;
+            valuesChangedTimer = Time.time;
 
         }
 		

@@ -144,10 +144,10 @@ public class appController : MonoBehaviour {
 			
 		}
 			
-			// everytime an update is done check ad status if adfree!
+			// everytime an update is done check ad status unless adfree!
 			// this is needed as we might switch to adfree status @ runtime
 			
-			if (PlayerData.data.PLAYER_adFree == true && adsAvailable == false && lastAdRequest + 5 < Time.time){
+			if (PlayerData.data.PLAYER_adFree == false && adsAvailable == false && lastAdRequest + 5 < Time.time){
 				
 				adsAvailable = true;
 				lastAdRequest = Time.time;

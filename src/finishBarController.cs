@@ -105,10 +105,10 @@ public class finishBarController : MonoBehaviour {
 			maxTXT.text = maxValue.ToString();
 			
 			// Failed inputs as a percentage of found words, taken from 100: 2 fails and 10 words
-			// give 80.
+			// give 80. Without a found word there is no accuracy and no record.
 			actualValue = 100 - Mathf.RoundToInt( (float)GameData.GAME_wordInputFails / ( (float)GameData.GAME_wordsFound) * 100f );
 			
-			if(maxValue == 0f || actualValue > maxValue){
+			if(GameData.GAME_wordsFound > 0 && (maxValue == 0f || actualValue > maxValue)){
 				maxValue = actualValue;
 				maxFillAmount = 1f;
 				isNewRecord = true;
@@ -135,8 +135,9 @@ public class finishBarController : MonoBehaviour {
 			actualValue = (float)GameData.GAME_wordLengthSum / ( (float)GameData.GAME_wordsFound + (float)GameData.GAME_wordInputFails );
 			
 
-			// A stored NaN or infinity is treated like a missing record and overwritten.
-			if(maxValue == 0f || float.IsNaN(maxValue) || float.IsInfinity(maxValue) || actualValue > maxValue){
+			// A stored NaN or infinity is treated like a missing record and overwritten; a game
+			// without any input has no average and sets no record.
+			if(GameData.GAME_wordsFound + GameData.GAME_wordInputFails > 0 && (maxValue == 0f || float.IsNaN(maxValue) || float.IsInfinity(maxValue) || actualValue > maxValue)){
 				maxValue = actualValue;
 				maxFillAmount = 1f;
 				isNewRecord = true;
@@ -172,8 +173,8 @@ public class finishBarController : MonoBehaviour {
 			
 
 			// Fewer seconds per word is better, so a record here means a lower value than the
-			// stored one.
-			if(maxValue == 0f || actualValue < maxValue){
+			// stored one. Without a found word there is no value and no record.
+			if(GameData.GAME_wordsFound > 0 && (maxValue == 0f || actualValue < maxValue)){
 				maxValue = actualValue;
 				maxFillAmount = 1f;
 				isNewRecord = true;

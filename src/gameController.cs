@@ -70,10 +70,15 @@ public class gameController : MonoBehaviour {
 			GameData.GAME_wordsFound = PlayerPrefs.GetInt("Lvl_"+PlayerData.data.GAME_selectedLevel.ToString()+"_foundWords");
 			for (int i = 0; i < GameData.GAME_wordCount; i++) {
 				if (PlayerPrefs.HasKey("Lvl_"+PlayerData.data.GAME_selectedLevel.ToString()+"_foundWord_"+i.ToString())) {
-					GameData.foundWords[i] = PlayerPrefs.GetString("Lvl_"+PlayerData.data.GAME_selectedLevel.ToString()+"_foundWord_"+i.ToString());
+					// A word saved after sorting sits under its sorted position, so it is put back
+					// where the server's list holds it.
+					string foundWord = PlayerPrefs.GetString("Lvl_"+PlayerData.data.GAME_selectedLevel.ToString()+"_foundWord_"+i.ToString());
+					int j = System.Array.IndexOf(GameData.wordsArr, foundWord.ToLower());
+					if (j < 0) continue;
+					GameData.foundWords[j] = foundWord;
 					// Emptying the hidden word marks it as found; sortWordArrays then falls back
 					// to foundWords for its sort key.
-					GameData.wordsArr[i] = string.Empty;
+					GameData.wordsArr[j] = string.Empty;
 				}
 			}
 		}
@@ -172,7 +177,7 @@ public class gameController : MonoBehaviour {
  		yield return hs_post;
 		string erg = WWW.UnEscapeURL(hs_post.text);
 
-		if(erg != string.Empty) {
+		if(erg.Contains("|||")) {
 			// The first segment before "|||" is the main word, scrambled once here so tile order
 			// differs from the server's spelling.
 			GameData.mainWord = RandomStringTool.RandomizeString(erg.Substring(0,erg.IndexOf("|||")));

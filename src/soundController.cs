@@ -23,9 +23,9 @@ public class soundController : MonoBehaviour {
         if (myAudio != null)
         {
 
-            // The volume at call time is kept and restored after the fade. A second call mid-fade
-            // would keep the lowered value.
-            volumeOriginal = myAudio.volume;
+            // The volume at call time is kept and restored after the fade; a second call mid-fade
+            // keeps the volume from before the fade.
+            if (doSoundBlendOut == false) volumeOriginal = myAudio.volume;
             doSoundBlendOut = true;
 
         }

@@ -154,7 +154,7 @@ public class stagesController : MonoBehaviour {
 
 		string erg = WWW.UnEscapeURL(hs_post.text);
 
-		if(erg != string.Empty)
+		if(erg.Contains("|||"))
 		{
 			GameData.mainWord = RandomStringTool.RandomizeString(erg.Substring(0, erg.IndexOf("|||")));
 
@@ -200,7 +200,7 @@ public class stagesController : MonoBehaviour {
 
 		string erg = WWW.UnEscapeURL(hs_post.text);
 		string[] wordsArr = new string[150];
-		if(erg != string.Empty)
+		if(erg.Contains("|||"))
 		{
 			string dataString = erg.Substring(erg.IndexOf("|||") + 3, erg.Length - erg.IndexOf("|||") - 3);
 			string[] splitString = dataString.Split(new string[] {"|||"}, System.StringSplitOptions.None);
@@ -280,7 +280,8 @@ public class stagesController : MonoBehaviour {
 		height = (int)(targetScreenPos1.y-targetScreenPos0.y);
 
 		Texture2D sourceTex = tex;
-		Color[] pix = sourceTex.GetPixels((int)targetScreenPos1.x, (int)(Screen.height-targetScreenPos1.y), width, height);
+		Color[] pix = sourceTex.GetPixels((int)targetScreenPos1.x, (int)targetScreenPos0.y, width, height);
+		Destroy(tex);
 		Texture2D destTex = new Texture2D(width, height);
 		destTex.SetPixels(pix);
 		destTex.Apply();
@@ -532,7 +533,7 @@ public class stagesController : MonoBehaviour {
 			}
 		}
 
-		if(GameData.GAME_game_finished == false && gameStarted == true && pausePanelGO.activeSelf == false) {
+		if(GameData.GAME_game_finished == false && gameStarted == true && wordsLoaded == true && pausePanelGO.activeSelf == false) {
 			if(lastTimeCheck+ 1 < Time.time)
 			{
 				lastTimeCheck = Time.time;
@@ -589,10 +590,10 @@ public class stagesController : MonoBehaviour {
 				}
 			}
 
-			if(PlayerData.data.STAGES_TODAY_day != System.DateTime.Now.Day) {
+			if(PlayerData.data.STAGES_TODAY_day != (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay)) {
 				PlayerData.data.STAGES_TODAY_lvl = 0;
 				PlayerData.data.STAGES_TODAY_score = 0;
-				PlayerData.data.STAGES_TODAY_day = System.DateTime.Now.Day;
+				PlayerData.data.STAGES_TODAY_day = (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay);
 				PlayerData.data.valuesChanged = true;
 			}
 

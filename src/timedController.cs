@@ -131,7 +131,7 @@ public class timedController : MonoBehaviour {
 
 		string erg = WWW.UnEscapeURL(hs_post.text);
 
-		if(erg != string.Empty) {
+		if(erg.Contains("|||")) {
 
 			GameData.mainWord = RandomStringTool.RandomizeString(erg.Substring(0,erg.IndexOf("|||")));		
 
@@ -205,7 +205,8 @@ public class timedController : MonoBehaviour {
 			height = (int)(targetScreenPos1.y-targetScreenPos0.y);
 
 			Texture2D sourceTex = tex;
-			Color[] pix = sourceTex.GetPixels((int)targetScreenPos1.x, (int)(Screen.height-targetScreenPos1.y), width, height);
+			Color[] pix = sourceTex.GetPixels((int)targetScreenPos1.x, (int)targetScreenPos0.y, width, height);
+			Destroy(tex);
 			Texture2D destTex = new Texture2D(width, height);
 			destTex.SetPixels(pix);
 			destTex.Apply();
@@ -481,7 +482,7 @@ public class timedController : MonoBehaviour {
 						}
 				}
 
-				if(!GameData.GAME_game_finished && gameStarted && !pausePanelGO.activeSelf && lastTimeCheck+1 < Time.time) {
+				if(!GameData.GAME_game_finished && gameStarted && wordsLoaded && !pausePanelGO.activeSelf && lastTimeCheck+1 < Time.time) {
 
 						lastTimeCheck = Time.time;
 						GameData.TIMED_timer--;
@@ -544,10 +545,10 @@ public class timedController : MonoBehaviour {
 									adPlayed = true;
 							}
 
-							if(PlayerData.data.TIMED_TODAY_day != System.DateTime.Now.Day) {
+							if(PlayerData.data.TIMED_TODAY_day != (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay)) {
 
 								PlayerData.data.TIMED_TODAY_score = 0;
-								PlayerData.data.TIMED_TODAY_day = System.DateTime.Now.Day;
+								PlayerData.data.TIMED_TODAY_day = (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay);
 								PlayerData.data.valuesChanged = true;
 							}
 

@@ -44,6 +44,7 @@ public class tutorialController : MonoBehaviour {
 		if (doWaitFor == true && waitForGO != null && waitForGO.activeSelf == true){
 			
 			displayTutorial();
+			doWaitFor = false; // shown once
 			
 		}
 	}

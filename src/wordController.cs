@@ -76,6 +76,7 @@ public class wordController : MonoBehaviour {
 
 	public void sendFailWordsNow() {
 		StartCoroutine (sendFailWords ());
+		failWordCounter = 0;
 	}
 
 	IEnumerator sendFailWords() {
@@ -230,9 +231,11 @@ public class wordController : MonoBehaviour {
 	void FixedUpdate () {
 		// test if word hits
 		if (wordText.text.Length != actualLetterCount) {
-			// Words are only checked from three letters up; shorter input never sets hitWord.
+			// Words are only checked from three letters up; shorter input clears hitWord.
 			if (wordText.text.Length > 2) {
 				StartCoroutine(checkForWord(wordText.text));
+			} else {
+				hitWord = string.Empty;
 			}
 			actualLetterCount = wordText.text.Length;
 			pointsTXT.text = string.Empty;

@@ -81,17 +81,19 @@ public class wordListController : MonoBehaviour {
 		GameData.foundWords[tWordID] = word.ToUpper();
 		
 		// display found word as bold one
-		GameData.wordListWordsGO[tWordID].GetComponent<UnityEngine.UI.Image>().color = col_wordBold;
+		if (GameData.wordListWordsGO[tWordID] != null){ // a word without a list entry has nothing to show
+			GameData.wordListWordsGO[tWordID].GetComponent<UnityEngine.UI.Image>().color = col_wordBold;
 		
-		GameData.wordListWordsGO[tWordID].GetComponentInChildren<Transform>().Find("text").GetComponent<UnityEngine.UI.Text>().text = GameData.foundWords[tWordID];
-		
-		
-		
-		GameData.wordListWordsGO[tWordID].GetComponentInChildren<Transform>().Find("text").GetComponent<UnityEngine.UI.Text>().color = col_TextBold;
+			GameData.wordListWordsGO[tWordID].GetComponentInChildren<Transform>().Find("text").GetComponent<UnityEngine.UI.Text>().text = GameData.foundWords[tWordID];
 		
 		
 		
+			GameData.wordListWordsGO[tWordID].GetComponentInChildren<Transform>().Find("text").GetComponent<UnityEngine.UI.Text>().color = col_TextBold;
 		
-		lastIndex = tWordID;
+		
+		
+		
+			lastIndex = tWordID;
+		}
 	}
 }

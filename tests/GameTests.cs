@@ -51,6 +51,9 @@ public class GameTests
     public void Enter_scores_a_word_once_and_queues_unknown_words()
     {
         var device = PlayLevel1();
+        // A word cut below three letters, or cleared, no longer counts as the word it was.
+        device.Do("type " + Words(3).First(), "click delete", "click enter", "wait 0.1", "type " + Words(3).First(), "click clear", "click enter", "wait 0.1");
+        Assert.Equal(("0", "0/1490"), (Session.Text("score"), Session.Text("wordCount")));
         string word = Words(5).First();
         device.Enter(word);
         Assert.Equal(("50", "1/1490"), (Session.Text("score"), Session.Text("wordCount")));
@@ -64,7 +67,7 @@ public class GameTests
         string[] unknown = { "kcn", "wdg", "mtk", "gks", "nkw", "dtm", "cgw", "wkm", "gtd", "scg" };
         Assert.DoesNotContain(GameData.wordsArr, w => unknown.Contains(w));
         foreach (string u in unknown.Take(9)) device.Enter(u);
-        Assert.Equal(1 + 9, GameData.GAME_wordInputFails);
+        Assert.Equal(2 + 1 + 9, GameData.GAME_wordInputFails);
         Assert.DoesNotContain("failWords.php", device.Output.ToString());
         device.Enter(unknown[9]);
         Assert.Contains("failWords.php : ok " + string.Concat(unknown.Select(u => u + "|")), device.Output.ToString());
@@ -91,12 +94,14 @@ public class GameTests
         var device = PlayLevel1();
         string word = Words(6).First();
         device.Enter(word);
-        device.Do("wait 11");
+        device.Do("click orderLength", "wait 11");
 
-        // The program ends without save and exit; the next start finds the word again.
+        // The program ends without save and exit; the next start finds the word again, in the
+        // server's order, and does not score it twice.
         device.Start();
         PlayLevel1(device);
         Assert.Equal(word.ToUpper(), Row(word).text);
+        device.Enter(word);
         Assert.Equal("60", Session.Text("score"));
 
         device.Do("click saveExit", "wait 1");

@@ -58,7 +58,15 @@ public class MenuTests
         Assert.Equal("off", Session.Active("music").transform.Find("state").GetComponent<Text>().text);
         device.Do("click music", "wait 1.1");
         Assert.True(PlayerData.data.GAME_music_enabled);
-        Assert.True(Session.Active("menueMusic").GetComponent<AudioSource>().enabled);
+        AudioSource music = Session.Active("menueMusic").GetComponent<AudioSource>();
+        Assert.True(music.enabled);
+
+        // A second fade-out during the first still ends at the volume from before.
+        music.GetComponent<soundController>().soundBlendOut();
+        Engine.Run(0.3f);
+        music.GetComponent<soundController>().soundBlendOut();
+        Engine.Run(1.5f);
+        Assert.Equal(1f, music.volume);
     }
 
     [Fact]
@@ -135,6 +143,8 @@ public class MenuTests
         device.Start();
         Engine.Run(1f);
         Assert.Contains("Interstitial ad shown", device.Output.ToString());
+        Engine.Run(5f);
+        Assert.True(Session.Find<googleMobileAdsHandler>().isInterstitialAvailable());
         Assert.NotNull(Session.Active("adFreePanel"));
         device.Do("click beginner");
         Assert.Null(Session.Active("adFreePanel"));

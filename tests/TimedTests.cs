@@ -87,6 +87,8 @@ public class TimedTests
         GameData.TIMED_timer = 1;
         device.Do("wait 2");
         Assert.Contains("Video ad shown", device.Output.ToString());
+        // A round without words sets no accuracy, average or seconds-per-word record.
+        Assert.Equal((0, 0f, 0f), (PlayerPrefs.GetInt("timed_maxAccuracy"), PlayerPrefs.GetFloat("timed_maxAvgWordLength"), PlayerPrefs.GetFloat("timed_maxSecondsPerWord")));
         device.Do("click feedback", "click restart", "wait 1");
         Assert.Contains("OpenURL: mailto:support@wordgame.example", device.Output.ToString());
         Assert.Equal(2, device.Output.ToString().Split("dataManager.php level").Length - 1);
