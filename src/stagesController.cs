@@ -590,10 +590,11 @@ public class stagesController : MonoBehaviour {
 				}
 			}
 
-			if(PlayerData.data.STAGES_TODAY_day != (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay)) {
+			int today = (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay);
+			if(PlayerData.data.STAGES_TODAY_day != today) {
 				PlayerData.data.STAGES_TODAY_lvl = 0;
 				PlayerData.data.STAGES_TODAY_score = 0;
-				PlayerData.data.STAGES_TODAY_day = (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay);
+				PlayerData.data.STAGES_TODAY_day = today;
 				PlayerData.data.valuesChanged = true;
 			}
 

@@ -545,10 +545,11 @@ public class timedController : MonoBehaviour {
 									adPlayed = true;
 							}
 
-							if(PlayerData.data.TIMED_TODAY_day != (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay)) {
+							int today = (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay);
+							if(PlayerData.data.TIMED_TODAY_day != today) {
 
 								PlayerData.data.TIMED_TODAY_score = 0;
-								PlayerData.data.TIMED_TODAY_day = (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay);
+								PlayerData.data.TIMED_TODAY_day = today;
 								PlayerData.data.valuesChanged = true;
 							}
 
