@@ -303,7 +303,8 @@ public class stagesController : MonoBehaviour {
 
 		// transfer found words
 		for(int i=0; i<GameData.wordListWordsGO.Length; i++) {
-			if(GameData.wordListWordsGO[i] != null && GameData.wordListWordsGO[i].activeSelf) {
+			if(GameData.wordListWordsGO[i] != null && GameData.wordListWordsGO[i].activeSelf &&
+			   GameData.wordListWordsGO[i].GetComponentInChildren<Transform>().Find("text").GetComponent<Text>().text.Substring(0, 1) != "_") {
 				GameData.wordListWordsGO[i].transform.SetParent(finishWordlistContentGO.transform, true);
 				GameData.wordListWordsGO[i].GetComponent<Image>().color = finishWordFoundBGCOL;
 				GameData.wordListWordsGO[i].GetComponentInChildren<Transform>().Find("text").GetComponent<Text>().color = finishWordTextFoundCOL;
@@ -371,8 +372,8 @@ public class stagesController : MonoBehaviour {
 			GameData.wordListWordsGO[tmpIndex].transform.SetParent (wordListContentGO.transform);
 			GameData.wordListWordsGO[tmpIndex].transform.localScale = new Vector3(1, 1, 1);
 			GameData.wordListWordsGO[tmpIndex].GetComponentInChildren<Transform>().Find("text").GetComponent<Text>().text = GameData.foundWords[i];
-			if(GameData.GAME_blanksEnabled == false && GameData.foundWords[i] == string.Empty || 
-			   GameData.foundWords[i].Substring(0, 1) == "_") {
+			if(GameData.GAME_blanksEnabled == false && (GameData.foundWords[i] == string.Empty || 
+			   GameData.foundWords[i].Substring(0, 1) == "_")) {
 				GameData.wordListWordsGO[tmpIndex].SetActive(false);
 			}
 			tmpIndex++;

@@ -236,7 +236,7 @@ public class timedController : MonoBehaviour {
 
 					GameData.wordListWordsGO[i].transform.SetParent(finishWordlistContentGO.transform);
 
-					if(GameData.wordListWordsGO[i].activeSelf) {
+					if(GameData.foundWords[i].Substring(0,1) != "_") {
 						GameData.wordListWordsGO[i].GetComponent<Image>().color = finishWordFoundBGCOL;
 						GameData.wordListWordsGO[i].GetComponentInChildren<Transform>().Find("text").GetComponent<Text>().color = finishWordTextFoundCOL;
 					} else {
@@ -280,7 +280,7 @@ public class timedController : MonoBehaviour {
 				GameData.wordListWordsGO[i].transform.GetComponentInChildren<Transform>().Find("text").GetComponent<Text>().text = GameData.foundWords[i];
 				GameData.wordListWordsGO[i].transform.localScale = new Vector3(1f,1f,1f);
 			
-				if(!GameData.GAME_blanksEnabled && GameData.foundWords[i] == string.Empty || GameData.foundWords[i].Substring(0,1) == "_") {
+				if(!GameData.GAME_blanksEnabled && (GameData.foundWords[i] == string.Empty || GameData.foundWords[i].Substring(0,1) == "_")) {
 
 					GameData.wordListWordsGO[i].SetActive(false);	
 
@@ -312,7 +312,7 @@ public class timedController : MonoBehaviour {
 						GameData.wordListWordsGO[i].transform.localScale = new Vector3(1f,1f,1f);
 						GameData.wordListWordsGO[i].transform.GetComponentInChildren<Transform>().Find("text").GetComponent<Text>().text = GameData.foundWords[i];
 				
-						if(!GameData.GAME_blanksEnabled && GameData.foundWords[i] == string.Empty || GameData.foundWords[i].Substring(0,1) == "_") {
+						if(!GameData.GAME_blanksEnabled && (GameData.foundWords[i] == string.Empty || GameData.foundWords[i].Substring(0,1) == "_")) {
 
 							GameData.wordListWordsGO[i].SetActive(false);	
 

@@ -32,6 +32,7 @@ public sealed class Session
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Folder);
         Engine.Reset();
         PlayerData.data = null;
+        GameData.GAME_blanksEnabled = false; // a new start has its statics fresh
         Output = new StringWriter();
         Console.SetOut(Output);
         Engine.Load("menue");
@@ -45,6 +46,13 @@ public sealed class Session
         Start();
         Engine.Run(0.5f);
         Do("click " + lang, "type " + nick, "click ok", "click female", "wait 1");
+        return this;
+    }
+
+    /// <summary>Turns blanks on in level 1 and goes back to the main menu; they stay on in stages and timed.</summary>
+    public Session BlanksOn()
+    {
+        Do("click beginner", "click level1", "wait 2.5", "click blanksOn", "click saveExit", "wait 1", "click back");
         return this;
     }
 

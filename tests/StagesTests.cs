@@ -5,9 +5,9 @@ using Xunit;
 
 public class StagesTests
 {
-    static Session StartStages()
+    static Session StartStages(Session device = null)
     {
-        var device = new Session().Register();
+        device ??= new Session().Register();
         device.Do("click stages", "wait 1");
         Assert.Equal("stages", Application.loadedLevelName);
         Assert.NotNull(Session.Active("tutorial"));
@@ -92,6 +92,21 @@ public class StagesTests
         Assert.NotNull(Session.Active("screenshot").GetComponent<RawImage>().texture);
         Assert.Equal(word.Length.ToString(), Session.Active("bestWord").transform.Find("actual").GetComponent<Text>().text);
         Assert.NotNull(Session.Active("bestWord").transform.Find("newRecord").gameObject.activeSelf ? "" : null);
+    }
+
+    [Fact]
+    public void With_blanks_on_unfound_words_show_as_blanks_and_are_not_listed_as_found()
+    {
+        var device = StartStages(new Session().Register().BlanksOn());
+        string word = GameData.wordsArr[0];
+        device.Enter(word);
+        Assert.True(GameData.wordListWordsGO[0].activeSelf && GameData.wordListWordsGO[1].activeSelf);
+        Assert.StartsWith("_", GameData.wordListWordsGO[1].transform.Find("text").GetComponent<Text>().text);
+        PlayerData.data.STAGES_timer = 2;
+        device.Do("wait 4");
+        Transform list = Session.Active("finishWords").transform;
+        Assert.Equal(word.ToUpper(), list.GetChild(0).Find("text").GetComponent<Text>().text);
+        Assert.DoesNotContain(Enumerable.Range(0, list.childCount), i => list.GetChild(i).Find("text").GetComponent<Text>().text.StartsWith("_"));
     }
 
     [Fact]

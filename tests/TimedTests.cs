@@ -81,6 +81,21 @@ public class TimedTests
     }
 
     [Fact]
+    public void With_blanks_on_unfound_words_show_as_blanks_and_stay_unfound_at_round_end()
+    {
+        var device = StartTimed(new Session().Register().BlanksOn());
+        string word = GameData.wordsArr.First(w => w.Length == 5);
+        device.Do("type " + word);
+        GameObject blank = GameData.wordListWordsGO[System.Array.IndexOf(GameData.foundWords, "___")];
+        Assert.True(Row(word).activeSelf && blank.activeSelf);
+        GameData.TIMED_timer = 2;
+        device.Do("wait 3");
+        var timed = Session.Find<timedController>();
+        Assert.Equal((Color)timed.finishWordFoundBGCOL, Row(word).GetComponent<Image>().color);
+        Assert.Equal((Color)timed.finishWordBGCOL, blank.GetComponent<Image>().color);
+    }
+
+    [Fact]
     public void Restart_exit_feedback_and_the_ad_rules_at_round_end()
     {
         var device = StartTimed();
