@@ -284,7 +284,7 @@ public class gameController : MonoBehaviour {
 			if (GameData.wordsArr[i].Length > 0)
 				sortArr[i] = GameData.wordsArr[i];
 			else
-				sortArr[i] = GameData.foundWords[i].ToString().ToLower();
+				sortArr[i] = GameData.foundWords[i].ToLower();
 		}
 		if (type == "letter") {
 			for (int i = 1; i < GameData.GAME_wordCount; i++) {

@@ -192,7 +192,7 @@ public class stagesController : MonoBehaviour {
 		}
 
 		letters = letters.ToLower();
-		string hash = MD5.Md5Sum(lang + letters.ToString() + secretKey);
+		string hash = MD5.Md5Sum(lang + letters + secretKey);
 		string post_url = getHiddenWordsURL + "lang=" + lang + "&word=" + letters + "&hash=" + hash;
 		WWW hs_post = new WWW(post_url);
 		hs_post.threadPriority = ThreadPriority.Low;
@@ -246,8 +246,8 @@ public class stagesController : MonoBehaviour {
 	}
 
 	IEnumerator updateDBScores(int today_level, int today_score, int all_level, int all_score) {	
-		string hash = MD5.Md5Sum(today_level.ToString() + today_score.ToString() + all_level.ToString() + all_score.ToString() + SystemInfo.deviceUniqueIdentifier.ToString() + secretKey);
-		string post_url = scoresURL + "level_today=" + today_level + "&score_today=" + today_score + "&level_alltime=" + all_level + "&score_alltime=" + all_score + "&device=" + SystemInfo.deviceUniqueIdentifier.ToString() + "&hash=" + hash;
+		string hash = MD5.Md5Sum(today_level.ToString() + today_score.ToString() + all_level.ToString() + all_score.ToString() + SystemInfo.deviceUniqueIdentifier + secretKey);
+		string post_url = scoresURL + "level_today=" + today_level + "&score_today=" + today_score + "&level_alltime=" + all_level + "&score_alltime=" + all_score + "&device=" + SystemInfo.deviceUniqueIdentifier + "&hash=" + hash;
 		WWW hs_post = new WWW(post_url);
 		hs_post.threadPriority = ThreadPriority.Low;
 		yield return hs_post;
@@ -419,7 +419,7 @@ public class stagesController : MonoBehaviour {
 		}
 
 		for(int i=0; i<GameData.mainWord.Length; i++) {
-			if(fillLettersStartTime+(float)(i*0.05f) < Time.time) {
+			if(fillLettersStartTime+i*0.05f < Time.time) {
 				GameData.lettersGOList[i].SetActive(true);
 				GameData.lettersGOList[i].GetComponent<letterController>().letterID = i;
 			} else {

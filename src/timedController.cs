@@ -163,8 +163,8 @@ public class timedController : MonoBehaviour {
 
 		IEnumerator updateDBScores(int score_today, int score_alltime) {
 
-				string hash = MD5.Md5Sum(score_today.ToString() + score_alltime.ToString() + SystemInfo.deviceUniqueIdentifier.ToString() + secretKey);
-				string post_url = scoresURL + "&score_today=" + score_today + "&score_alltime=" + score_alltime + "&device=" + SystemInfo.deviceUniqueIdentifier.ToString() + "&hash=" + hash;
+				string hash = MD5.Md5Sum(score_today.ToString() + score_alltime.ToString() + SystemInfo.deviceUniqueIdentifier + secretKey);
+				string post_url = scoresURL + "&score_today=" + score_today + "&score_alltime=" + score_alltime + "&device=" + SystemInfo.deviceUniqueIdentifier + "&hash=" + hash;
 
 				// Post the URL to the site and create a download object to get the result.
 				WWW hs_post = new WWW(post_url);
