@@ -279,8 +279,7 @@ public class stagesController : MonoBehaviour {
 		width = (int)(targetScreenPos3.x-targetScreenPos0.x);
 		height = (int)(targetScreenPos1.y-targetScreenPos0.y);
 
-		Texture2D sourceTex = tex;
-		Color[] pix = sourceTex.GetPixels((int)targetScreenPos1.x, (int)targetScreenPos0.y, width, height);
+		Color[] pix = tex.GetPixels((int)targetScreenPos1.x, (int)targetScreenPos0.y, width, height);
 		Destroy(tex);
 		Texture2D destTex = new Texture2D(width, height);
 		destTex.SetPixels(pix);
@@ -350,7 +349,6 @@ public class stagesController : MonoBehaviour {
 		GameData.wordListWordsGO = new GameObject[999];
 
 		// show global found words first
-		int tmpIndex = 0;
 		for(int i=0; i<PlayerData.data.foundWords.Count; i++)
 		{
 			GameData.wordListWordsGO[GameData.GAME_wordCount + i] = Instantiate (wordPrefabGO, new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
@@ -368,15 +366,14 @@ public class stagesController : MonoBehaviour {
 					GameData.foundWords[i] += "_";
 				}
 			}
-			GameData.wordListWordsGO[tmpIndex] = Instantiate (wordPrefabGO, new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
-			GameData.wordListWordsGO[tmpIndex].transform.SetParent (wordListContentGO.transform);
-			GameData.wordListWordsGO[tmpIndex].transform.localScale = new Vector3(1, 1, 1);
-			GameData.wordListWordsGO[tmpIndex].GetComponentInChildren<Transform>().Find("text").GetComponent<Text>().text = GameData.foundWords[i];
+			GameData.wordListWordsGO[i] = Instantiate (wordPrefabGO, new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+			GameData.wordListWordsGO[i].transform.SetParent (wordListContentGO.transform);
+			GameData.wordListWordsGO[i].transform.localScale = new Vector3(1, 1, 1);
+			GameData.wordListWordsGO[i].GetComponentInChildren<Transform>().Find("text").GetComponent<Text>().text = GameData.foundWords[i];
 			if(GameData.GAME_blanksEnabled == false && (GameData.foundWords[i] == string.Empty || 
 			   GameData.foundWords[i].Substring(0, 1) == "_")) {
-				GameData.wordListWordsGO[tmpIndex].SetActive(false);
+				GameData.wordListWordsGO[i].SetActive(false);
 			}
-			tmpIndex++;
 		}
 		wordListCoverGO.SetActive(false);
 	}

@@ -199,13 +199,11 @@ public class timedController : MonoBehaviour {
 
 			Vector3 targetScreenPos0 = Camera.main.WorldToScreenPoint(new Vector3(targetCorners[0].x,targetCorners[0].y,0f));
 			Vector3 targetScreenPos1 = Camera.main.WorldToScreenPoint(new Vector3(targetCorners[1].x,targetCorners[1].y,0f));
-			Vector3 targetScreenPos2 = Camera.main.WorldToScreenPoint(new Vector3(targetCorners[2].x,targetCorners[2].y,0f));
 			Vector3 targetScreenPos3 = Camera.main.WorldToScreenPoint(new Vector3(targetCorners[3].x,targetCorners[3].y,0f));
 			width = (int)(targetScreenPos3.x-targetScreenPos0.x);
 			height = (int)(targetScreenPos1.y-targetScreenPos0.y);
 
-			Texture2D sourceTex = tex;
-			Color[] pix = sourceTex.GetPixels((int)targetScreenPos1.x, (int)targetScreenPos0.y, width, height);
+			Color[] pix = tex.GetPixels((int)targetScreenPos1.x, (int)targetScreenPos0.y, width, height);
 			Destroy(tex);
 			Texture2D destTex = new Texture2D(width, height);
 			destTex.SetPixels(pix);
