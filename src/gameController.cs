@@ -112,17 +112,17 @@ public class gameController : MonoBehaviour {
 		}
 		for (int i = 0; i < GameData.mainWord.Length; i++) {
 			GameObject tmp = GameData.lettersGOList[i];
-			int ransw = 0;
+			int randomIndex = 0;
 			// A slot never swaps with itself or with slot 0, so at least two letters are needed or
 			// this loop never ends.
-			while (ransw == 0 || ransw == i) {
-				ransw = Random.Range(0,GameData.mainWord.Length);
+			while (randomIndex == 0 || randomIndex == i) {
+				randomIndex = Random.Range(0,GameData.mainWord.Length);
 			}
-			GameData.lettersGOList[i] = GameData.lettersGOList[ransw];
+			GameData.lettersGOList[i] = GameData.lettersGOList[randomIndex];
 			// letterID must match the tile's new list index, because addLetter records it into
 			// letterGOList.
 			GameData.lettersGOList[i].GetComponent<letterController>().letterID = i;
-			GameData.lettersGOList[ransw] = tmp;
+			GameData.lettersGOList[randomIndex] = tmp;
 		}
 		// exchange List position
 		for (int i = 0; i < GameData.mainWord.Length; i++) {
