@@ -91,7 +91,7 @@ public class StagesTests
         Assert.Contains($"update_stages: ok level_today=1&score_today={score}&level_alltime=1&score_alltime={score}", device.Output.ToString());
         Assert.NotNull(Session.Active("screenshot").GetComponent<RawImage>().texture);
         Assert.Equal(word.Length.ToString(), Session.Active("bestWord").transform.Find("actual").GetComponent<Text>().text);
-        Assert.NotNull(Session.Active("bestWord").transform.Find("newRecord").gameObject.activeSelf ? "" : null);
+        Assert.True(Session.Active("bestWord").transform.Find("newRecord").gameObject.activeSelf);
     }
 
     [Fact]
